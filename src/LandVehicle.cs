@@ -1,0 +1,62 @@
+using KGFUtils.Settings;
+using UnityEngine;
+
+/// <summary>
+/// Buyable, upgradeable land vehicle; stats come from BaseVehicle.
+/// </summary>
+public class LandVehicle : BaseVehicle, IBuyable, IGeneralCarUpgradeable,  IUpgradeSpeed, IUpgradeBrakes, IUpgradeHandling
+{
+
+
+
+    public bool UpgradeSpeed(int amount)
+    {
+        // Checked before adding, so the last step can go over the max, e.g. 9 + 2 with max 10
+        // gives 11.
+        if (Speed < _maxSpeed)
+        {
+            _speed += amount;
+            return true;
+        }
+
+        return false;
+    }
+
+    public bool UpgradeBrakes(int amount)
+    {
+        if (Brakes < _maxBrakes)
+        {
+            _brakes += amount;
+            return true;
+        }
+
+        return false;
+    }
+
+    public bool UpgradeHandling(int amount)
+    {
+        if (Handling < _maxHandling)
+        {
+            _handling += amount;
+            return true;
+        }
+
+        return false;
+    }
+
+    /// <summary>
+    /// Takes the cost and unlocks when affordable; saving money and unlock state happens elsewhere.
+    /// </summary>
+    public bool BuyMe()
+
+    {
+        //returns false if couldnt buy
+        if (Currency.CurrentMoney >= vehicleCost)
+        {
+            Currency.CurrentMoney -= vehicleCost;
+            IsUnlocked = true;
+            return true;
+        }
+        return false;
+    }
+}

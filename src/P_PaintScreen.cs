@@ -1,0 +1,4 @@
+using UnityEngine;
+
+public class P_PaintScreen : GuiALRORIO<P_PaintScreen> {
+}

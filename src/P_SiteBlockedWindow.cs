@@ -1,0 +1,4 @@
+using UnityEngine;
+
+public class P_SiteBlockedWindow : GuiALRORIO<P_SiteBlockedWindow> {
+}
