@@ -7,6 +7,18 @@ public class CurrencyManager : ALRORIOSingleton<CurrencyManager>
 
     public void Start()
     {
+        CheckInitialCurrency();
+    }
+
+    /// <summary>
+    /// Loads the saved balance; where nothing is saved yet, the current balance is saved as the start.
+    /// </summary>
+    public void CheckInitialCurrency()
+    {
+        if (PlayerPrefs.HasKey("MoneyAvailable"))
+            CurrentMoney = SaveAndLoadSystem.LoadMoney();
+        else
+            SaveAndLoadSystem.SaveMoney(CurrentMoney);
     }
 
     /// <summary>
@@ -16,7 +28,7 @@ public class CurrencyManager : ALRORIOSingleton<CurrencyManager>
     public void AddMoney(int Amount)
     {
         CurrentMoney += Amount;
-        PlayerPrefs.SetInt("MoneyAvailable", Currency.CurrentMoney);
+        PlayerPrefs.SetInt("MoneyAvailable", CurrencyManager.I.CurrentMoney);
     }
 
     /// <summary>

@@ -35,7 +35,7 @@ public class GameManager : ALRORIOSingleton<GameManager>
 
         P_LevelSelection.I.SetMoneyLabel();
         Camera.main.transform.FindChild("Arrow").GetComponent<LookAtEndZone>().SetTarget(
-            LevelManager.I.CurrentLevelSettings.EndPosition.transform);
+            LevelCreatorTool.I.EndOfLevel.transform);
 
         AddCounter++;
         LevelsPlayedConcurrently++;
@@ -79,8 +79,9 @@ public class GameManager : ALRORIOSingleton<GameManager>
         P_HUD.I.ToggleMiniMap(false);
             ScoreManager.I.ToggleScore(false);
         ScoreManager.I.SetScore();
-        P_HUD.I.MoneyLabel.text = Currency.CurrentMoney.ToString();
+        P_HUD.I.MoneyLabel.text = CurrencyManager.I.CurrentMoney.ToString();
         PlayerController.I.ToggleUserInput(false);
+        PlayerController.I.Fuel.ToggleFuel(false);
         P_LevelSelection.I.UpdateLevelGui();
         
         PanelTween.ShowGuis(P_SuccessScreen.PT);
@@ -111,6 +112,7 @@ public class GameManager : ALRORIOSingleton<GameManager>
 
         PanelTween.ShowGuis(P_FailureScreen.PT);
         PlayerController.I.ToggleUserInput(false);
+        PlayerController.I.Fuel.ToggleFuel(false);
         Timer.I.canCount = false;
     }
 
@@ -118,5 +120,6 @@ public class GameManager : ALRORIOSingleton<GameManager>
     {
         MobilePlus.I.GameComplete();
         P_HUD.I.ToggleMiniMap(false);
+        PanelTween.ShowGuis(P_GameCompletedScreen.PT);
     }
 }

@@ -51,9 +51,9 @@ public class LandVehicle : BaseVehicle, IBuyable, IGeneralCarUpgradeable,  IUpgr
 
     {
         //returns false if couldnt buy
-        if (Currency.CurrentMoney >= vehicleCost)
+        if (CurrencyManager.I.CurrentMoney >= vehicleCost)
         {
-            Currency.CurrentMoney -= vehicleCost;
+            CurrencyManager.I.CurrentMoney -= vehicleCost;
             IsUnlocked = true;
             return true;
         }

@@ -4,7 +4,7 @@ public class P_GameCompletedScreen : GuiALRORIO<P_GameCompletedScreen>
     public void VehicleSelection()
     {
         // Scenes are matched by string, so renaming a scene means updating these literals.
-        Application.LoadLevel("VehicleSelection");
+        Application.LoadLevel("VehicleSelection-Domm");
     }
 
     public void MainMenu()

@@ -26,11 +26,11 @@ public class P_UpgradesScreen : GuiALRORIO<P_UpgradesScreen>
 	public void UpgradeSpeed()
 	{
 		GameObject vehicle =  VehicleSelectionSceneManager.I.vehicleSelection.CurrentVehicle;
-		if (Currency.CurrentMoney >= vehicle.GetComponent<LandVehicle>().SpeedCost && vehicle.GetComponent<LandVehicle>().Speed < vehicle.GetComponent<LandVehicle>().MaxSpeed)
+		if (CurrencyManager.I.CurrentMoney >= vehicle.GetComponent<LandVehicle>().SpeedCost && vehicle.GetComponent<LandVehicle>().Speed < vehicle.GetComponent<LandVehicle>().MaxSpeed)
 		{
             // The balance is deducted and saved before the stat changes.
-            Currency.LoseMoney(vehicle.GetComponent<LandVehicle>().SpeedCost);
-            SaveAndLoadSystem.SaveMoney(Currency.CurrentMoney);
+            CurrencyManager.I.LoseMoney(vehicle.GetComponent<LandVehicle>().SpeedCost);
+            SaveAndLoadSystem.SaveMoney(CurrencyManager.I.CurrentMoney);
 			// Passes 5 as the step through IGeneralCarUpgradeable.
 			vehicle.GetInterface<IGeneralCarUpgradeable>().UpgradeSpeed(5);
             // The save key is the vehicle name plus "speed". For example, a vehicle named Buggy is
@@ -54,11 +54,11 @@ public class P_UpgradesScreen : GuiALRORIO<P_UpgradesScreen>
 	public void UpgradeBrakes()
 	{
         GameObject vehicle = VehicleSelectionSceneManager.I.vehicleSelection.CurrentVehicle;
-        if (Currency.CurrentMoney >= vehicle.GetComponent<LandVehicle>().BrakesCost && vehicle.GetComponent<LandVehicle>().Brakes < vehicle.GetComponent<LandVehicle>().MaxBrakes)
+        if (CurrencyManager.I.CurrentMoney >= vehicle.GetComponent<LandVehicle>().BrakesCost && vehicle.GetComponent<LandVehicle>().Brakes < vehicle.GetComponent<LandVehicle>().MaxBrakes)
         {
-            Currency.LoseMoney(vehicle.GetComponent<LandVehicle>().BrakesCost);
+            CurrencyManager.I.LoseMoney(vehicle.GetComponent<LandVehicle>().BrakesCost);
             vehicle.GetInterface<IGeneralCarUpgradeable>().UpgradeBrakes(5);
-            SaveAndLoadSystem.SaveMoney(Currency.CurrentMoney);
+            SaveAndLoadSystem.SaveMoney(CurrencyManager.I.CurrentMoney);
             SaveAndLoadSystem.SaveVehicleBrakes(vehicle.name + "brakes", vehicle.GetComponent<BaseVehicle>().Brakes);
 
             OnSuccessFullPurchase();
@@ -78,11 +78,11 @@ public class P_UpgradesScreen : GuiALRORIO<P_UpgradesScreen>
 	public void UpgradeHandling()
 	{
         GameObject vehicle = VehicleSelectionSceneManager.I.vehicleSelection.CurrentVehicle;
-        if (Currency.CurrentMoney >= vehicle.GetComponent<LandVehicle>().HandlingCost && vehicle.GetComponent<LandVehicle>().Handling < vehicle.GetComponent<LandVehicle>().MaxHandling)
+        if (CurrencyManager.I.CurrentMoney >= vehicle.GetComponent<LandVehicle>().HandlingCost && vehicle.GetComponent<LandVehicle>().Handling < vehicle.GetComponent<LandVehicle>().MaxHandling)
         {
-            Currency.LoseMoney(vehicle.GetComponent<LandVehicle>().HandlingCost);
+            CurrencyManager.I.LoseMoney(vehicle.GetComponent<LandVehicle>().HandlingCost);
             vehicle.GetInterface<IGeneralCarUpgradeable>().UpgradeHandling(5);
-            SaveAndLoadSystem.SaveMoney(Currency.CurrentMoney);
+            SaveAndLoadSystem.SaveMoney(CurrencyManager.I.CurrentMoney);
             SaveAndLoadSystem.SaveVehicleHandling(vehicle.name + "handling", vehicle.GetComponent<BaseVehicle>().Handling);
 
             OnSuccessFullPurchase();

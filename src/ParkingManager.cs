@@ -67,7 +67,7 @@ public class ParkingManager : ALRORIOSingleton<ParkingManager>,IObjective {
     /// </summary>
     public void ToggleParkingSpot()
     {
-        if(ALRORIOSingleton<GameManager>.I.SelectedGameMode == GameMode.SinglePlayer)
+        if(ALRORIOSingleton<GameManager>.I.SelectedGameMode == GameManager.GameMode.Parking)
         {
             if (ParkingSpot)
             {
@@ -91,7 +91,7 @@ public class ParkingManager : ALRORIOSingleton<ParkingManager>,IObjective {
 
     public void ToggleParkingSpot(bool value)
     {
-        if (ALRORIOSingleton<GameManager>.I.SelectedGameMode == GameMode.SinglePlayer)
+        if (ALRORIOSingleton<GameManager>.I.SelectedGameMode == GameManager.GameMode.Parking)
         {
             if (ParkingSpot)
             {
@@ -113,7 +113,7 @@ public class ParkingManager : ALRORIOSingleton<ParkingManager>,IObjective {
         if (!IsParked)
         {
 
-            if(LevelManager.I.CurrentLevelSettings.EndOfLevelType == EndType.Parking)
+            if(LevelManager.I.CurrentLevelSettings.EndOfLevelType == LevelManager.LevelSettings.ParkingType.TriggerStay)
             {
                 // Vector3.Angle is unsigned, 0 to 180, so it cannot tell left from right.
                 _angle = Vector3.Angle(ParkingSpot.transform.forward, ALRORIOSingleton<PlayerController>.I.transform.forward);
@@ -162,6 +162,11 @@ public class ParkingManager : ALRORIOSingleton<ParkingManager>,IObjective {
         }
 
 
+    }
+
+    public void OnTriggerStay(Collider other)
+    {
+        if (other.tag == "Player") SetObjective();
     }
 
     public void ToggleParked()

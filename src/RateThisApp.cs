@@ -26,10 +26,10 @@ public class RateThisApp : GuiALRORIO<RateThisApp> {
             switch (RatingList.value)
             {
                 case "4 Star":
-                    Currency.AddMoney(4000);
+                    CurrencyManager.I.AddMoney(4000);
                     break;
                 case "5 Star":
-                    Currency.AddMoney(5000);
+                    CurrencyManager.I.AddMoney(5000);
                     break;
             }
             SaveAndLoadSystem.SetBool("Rated", true);

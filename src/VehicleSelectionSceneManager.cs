@@ -1,7 +1,5 @@
 using UnityEngine;
-using AdMobAdLib;
 using KGFUtils;
-using KGFUtils.Events;
 using KGFUtils.Settings;
 
 public class VehicleSelectionSceneManager : ALRORIOSingleton<VehicleSelectionSceneManager> {
@@ -17,7 +15,7 @@ public class VehicleSelectionSceneManager : ALRORIOSingleton<VehicleSelectionSce
         ALRORIOSingleton<GuiManager>.I.FadeInAShitTone(P_VehicleSelection.PT, P_MenuScreen.PT);
         ALRORIOSingleton<P_MenuScreen>.I.UpgradeTab();
         vehicleSelection.CurrentVehicle.GetComponent<BaseVehicle>().IsUnlocked = true;
-        Currency.CheckInitialCurrency();
+        CurrencyManager.I.CheckInitialCurrency();
         // The returned value is discarded here.
         SaveAndLoadSystem.LoadMoney();
         ALRORIOSingleton<P_VehicleSelection>.I.UpdateGUI();
