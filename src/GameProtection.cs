@@ -10,7 +10,7 @@ public class GameProtection : ALRORIOSingleton<GameProtection>
 
     public void Start()
     {
-
+        DownloadBlackList();
     }
 
     public void DownloadBlackList()

@@ -30,6 +30,16 @@ public class UGHAdNetwork : ALRORIOSingleton<UGHAdNetwork>
 
     private UGHAdNetworkSettings _settings;
 
+    private void Start()
+    {
+        Initialize(() =>
+        {
+            var choice = _settings.AdsEnabled ? DecideAdNetwork() : null;
+            if (choice != null)
+                (Ads = new AdNetworkStandIn(choice.Network)).Initialize();
+        }, exception => Debug.LogWarning("UGHAdNetwork settings failed: " + exception.GetBaseException().Message));
+    }
+
     public void Initialize(Action loadComplete, Action<Exception> loadFailed)
     {
         // Download failures and errors thrown in this callback both go to loadFailed. If
