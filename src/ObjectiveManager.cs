@@ -85,7 +85,7 @@ public class ObjectiveManager : ALRORIOSingleton<ObjectiveManager> {
         if (DebugMode) { Debug.Log("Previous objective is" + CurrentObjective.ToString()); }
         /// IF the objective number is smaller than the amount of objectives continue searching. 
         /// Increases the objective number ( thus promotinga  change )
-        if (ObjectiveIndex <= CurrentObjectives.Length)
+        if (ObjectiveIndex < CurrentObjectives.Length - 1)
         {
             ObjectiveIndex++;
         }
