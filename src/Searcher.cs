@@ -39,7 +39,7 @@ public static class Searcher
             ray.direction = cols[i].bounds.center - explosionPoint;
             Debug.DrawRay(ray.origin, ray.direction, Color.red);
             RaycastHit hit;
-            if (Physics.Raycast(ray, out hit))
+            if (Physics.Raycast(ray, out hit) && hit.collider == cols[i])
             {
                 i++;
             }
@@ -49,7 +49,7 @@ public static class Searcher
             }
         }
 
-        return cols.WhereCast<Collider, T>().ToArray();
+        return cols.Select(c => c.GetComponent<T>()).ToArray();
     }
 
 
