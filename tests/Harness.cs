@@ -16,9 +16,12 @@ public static class Play
 {
 	static StringWriter output;
 
-	public static void Start(string scene, string url = "")
+	// pages: what the server answers from the scene's start on, by path.
+	public static void Start(string scene, string url = "", params (string path, string body)[] pages)
 	{
 		Server.Clear();
+		foreach (var page in pages)
+			Server.Page(page.path, page.body);
 		Host.Reset();
 		Scenes.Register();
 		Application.absoluteURL = url;

@@ -227,10 +227,7 @@ public class LevelTests
 	{
 		foreach (string site in new[] { "www.coolgames.example", "www.freegames.example" })
 		{
-			Play.Start("Game", "http://" + site + "/play");
-			// The page is reloaded with the black list served.
-			Server.Page("/blacklist.json", "[\"freegames.example\"]");
-			Host.Load("Game");
+			Play.Start("Game", "http://" + site + "/play", ("/blacklist.json", "[\"freegames.example\"]"));
 			Level(6);
 			Play.Do("wait 1");
 			bool listed = site == "www.freegames.example";
