@@ -28,6 +28,7 @@ namespace UnityEngine
 			Resources.all.Clear();
 			PlayerPrefs.d.Clear();
 			Input.Clear();
+			Input.touches = new UnityEngine.Touch[0];
 			Input.mousePosition = Vector3.zero;
 			Engine.time = Engine.real = 0;
 			Engine.frame = 0;

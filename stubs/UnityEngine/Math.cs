@@ -217,7 +217,8 @@ namespace UnityEngine
 
 	public static class Random
 	{
-		internal static System.Random r = new System.Random(0);
+		// Seeded from the clock at each launch, as the engine does; Host.Reset seeds it with 0.
+		internal static System.Random r = new System.Random(Environment.TickCount);
 		public static float value => r.Next(0x1000001) / (float)0x1000000;
 		public static int Range(int min, int max) => max > min ? min + r.Next(max - min) : min;
 		public static float Range(float min, float max) => min + (max - min) * value;

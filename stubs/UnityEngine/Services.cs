@@ -103,7 +103,8 @@ namespace UnityEngine
 		{
 			keys.Clear();
 			down = false;
-			touches = new Touch[0];
+			// A touch that began stays down, as Stationary, until one that ended or was cancelled.
+			touches = touches.Where(t => t.phase != TouchPhase.Ended && t.phase != TouchPhase.Canceled).Select(t => new Touch { fingerId = t.fingerId, position = t.position, phase = TouchPhase.Stationary }).ToArray();
 			GUI.clicks.Clear();
 			GUI.typed.Clear();
 		}
