@@ -33,6 +33,7 @@ public class RateThisApp : GuiALRORIO<RateThisApp> {
                     break;
             }
             SaveAndLoadSystem.SetBool("Rated", true);
+            HasBeenRated = true;
 
             Redirect();
         }

@@ -211,6 +211,12 @@ public class LevelTests
 		Assert.Equal(0, GameManager.I.LevelsPlayedConcurrently);
 		Assert.Equal(2000, CurrencyManager.I.CurrentMoney);
 		Assert.False(PlayerPrefs.HasKey("Rated"));
+		Play.Do("click RateThisApp Continue", "wait 1");
+		Assert.Equal(1, Alpha("HUD"));
+		for (int i = 0; i < 8; i++)
+			Play.Do("click Level1 LoadLevel");
+		Play.Do("wait 1");
+		Assert.Equal(1, Alpha("RateThisApp"));
 		Play.Do("click RatingList value 5 Star", "click RateThisApp RateApp");
 		Assert.Equal(7000, PlayerPrefs.GetInt("MoneyAvailable"));
 		Assert.Equal(1, PlayerPrefs.GetInt("Rated"));
@@ -219,7 +225,10 @@ public class LevelTests
 		Assert.Equal(11000, CurrencyManager.I.CurrentMoney);
 		Play.Do("click RateThisApp Continue", "wait 1");
 		Assert.Equal(1, Time.timeScale);
-		Assert.Equal(1, Alpha("HUD"));
+		Play.Do("click Level1 LoadLevel", "wait 1");
+		Assert.Equal(0, Alpha("RateThisApp"));
+		Assert.Equal(1, Time.timeScale);
+		Assert.Equal(11000, PlayerPrefs.GetInt("MoneyAvailable"));
 	}
 
 	[Fact]
@@ -351,7 +360,9 @@ public class LevelTests
 		Assert.False(Scenes.Find("KeyboardHelp").activeSelf);
 		Assert.True(Scenes.Find("Pedals").activeSelf);
 		WheelRotation wheel = Play.Get<WheelRotation>("SteeringWheel");
-		Play.Do("touch 148 278 Began", "touch 300 178 Moved");
+		Play.Do("touch 148 278 Began", "wait 0.2");
+		Assert.Equal(0, wheel.GetAngle());
+		Play.Do("touch 300 178 Moved", "wait 0.2");
 		Assert.Equal(90, wheel.GetAngle());
 		Play.Do("touch 300 178 Ended", "wait 0.5");
 		Assert.Equal(0, wheel.GetAngle());
