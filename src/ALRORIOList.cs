@@ -36,4 +36,9 @@ public abstract class ALRORIOList<T> : ALRORIO where T : ALRORIOList<T>
     {
         ActiveUnits.Remove(this as T);
     }
+
+    protected virtual void OnDestroy()
+    {
+        Units.Remove(this as T);
+    }
 }

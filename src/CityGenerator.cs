@@ -606,7 +606,7 @@ public class CityGenerator : MonoBehaviour
 							{
 								if (Physics.Raycast(asset.transform.position , -Vector3.up , out hit))
 								{
-									asset.transform.rotation = Quaternion.FromToRotation(asset.transform.rotation.eulerAngles , hit.normal);
+									asset.transform.rotation = Quaternion.FromToRotation(asset.transform.up , hit.normal) * asset.transform.rotation;
 								}
 							}
 						}
@@ -651,7 +651,7 @@ public class CityGenerator : MonoBehaviour
 						Vector3 newPos = asset.transform.position;
 						// Reversed rows push each asset to the far side of the row, using the
 						// deepest depth seen so far in this row.
-						newPos.z = maxPosZ + (blockLength - instantiatedAssetBounds.extents.z );
+						newPos.z = maxPosZ + (blockLength - (asset.m_flipXZ ? instantiatedAssetBounds.extents.x : instantiatedAssetBounds.extents.z) );
 						asset.transform.position = newPos;
 					}
 
@@ -680,7 +680,7 @@ public class CityGenerator : MonoBehaviour
 							{
 								float fReturn = m_terrain.SampleHeight( asset.transform.position);
 								Vector3 newPos = asset.transform.position;
-								newPos.y = fReturn;
+								newPos.y = fReturn + instantiatedPivotPosition;
 								asset.transform.position = newPos;
 
 								if(m_deformTerrain && asset.m_deformTerrain)

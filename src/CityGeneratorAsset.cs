@@ -49,8 +49,16 @@ public class CityGeneratorAsset : MonoBehaviour
 
 	public void Kill()
 	{
-		// DestroyImmediate also works in edit mode, where Destroy is not allowed.
-		DestroyImmediate(this.gameObject);
+		// Destroy in play mode, where DestroyImmediate is refused inside the trigger callbacks
+		// that call this. DestroyImmediate also works in edit mode, where Destroy is not allowed.
+		if(Application.isPlaying)
+		{
+			Destroy(this.gameObject);
+		}
+		else
+		{
+			DestroyImmediate(this.gameObject);
+		}
 	}
 
 	public Vector3 GetBoundMinPosition()

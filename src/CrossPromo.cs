@@ -130,7 +130,7 @@ public class CrossPromo : MonoBehaviour {
             if ( www.texture.width <= 8 || String.IsNullOrEmpty( UrlLink ) )
             {
                 UnityEngine.Object.DestroyImmediate( www.texture );
-                advertReady( www );
+                advertReady( null );
             }
             else
             {

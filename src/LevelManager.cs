@@ -180,9 +180,8 @@ public class LevelManager : MonoBehaviour
                     SpawnPointRandomnessRange = 0f;
                 }
 
-                // Range is 0 to 3 but the enum has three values, so index 3 is a layout outside
-                // the named ones.
-                TrafficLayout = (TrafficLayoutType)UnityEngine.Random.Range( 0, 4 );
+                // Integer Range excludes the max, so one of the three layouts.
+                TrafficLayout = (TrafficLayoutType)UnityEngine.Random.Range( 0, 3 );
                 MaxDistanceFromStartingPosition = UnityEngine.Random.Range( 40, 1000 );
 
                 mapCoverage = Mathf.Max( mapCoverage, minMapCoverage );
@@ -241,6 +240,7 @@ public class LevelManager : MonoBehaviour
             NumObstaclesInLevel  = Mathf.FloorToInt( availableRoadSegments * multiplier * ObstacleMapCoverage );
             NumExplosivesInLevel = Mathf.FloorToInt( availableRoadSegments * multiplier * ExplosiveMapCoverage );
             NumFuelInLevel       = Mathf.FloorToInt( availableRoadSegments * multiplier * FuelMapCoverage );
+            NumObjectivesInLevel = Mathf.FloorToInt( availableRoadSegments * multiplier * ObjectiveMapCoverage );
 
             // A fuel usage of zero or less switches fuel consumption off.
             PlayerController.I.Fuel.IsUsingFuel   = FuelUsageAmount > 0f;

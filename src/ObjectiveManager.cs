@@ -54,8 +54,9 @@ public class ObjectiveManager : ALRORIOSingleton<ObjectiveManager> {
         {
             objective.ObjectiveSetup();
         }
-        // With the index still 0 at startup, every level is flagged complete straight away.
-        if (ObjectiveIndex == 0)
+        // As in GetNextObjective, standing on the last objective flags them all complete, so a
+        // single objective is complete straight away.
+        if (ObjectiveIndex == CurrentObjectives.Length - 1)
         {
             AllObjectivesComplete();
         }

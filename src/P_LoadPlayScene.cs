@@ -44,7 +44,11 @@ public class P_LoadPlayScene : GuiALRORIO<P_LoadPlayScene>
         Application.backgroundLoadingPriority = ThreadPriority.Low;
         async.allowSceneActivation = false;
 
-        yield return async.isDone;
+        while (async.progress < 0.9f)
+        {
+            LoadingBar.value = async.progress;
+            yield return null;
+        }
         LoadingBar.gameObject.SetActive(false);
         ShowContinueButton();
 

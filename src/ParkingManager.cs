@@ -56,9 +56,9 @@ public class ParkingManager : ALRORIOSingleton<ParkingManager>,IObjective {
                 {
 
                 _distThreshold = 2;
-                // With 175, only angles over 175 degrees pass the reverse test, i.e. facing within
-                // 5 degrees of opposite the spot.
-                _angleThreshold = 175;
+                // The reverse test passes within 5 degrees of 180, i.e. facing within 5 degrees of
+                // opposite the spot.
+                _angleThreshold = 5;
             }
     }
 

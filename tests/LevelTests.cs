@@ -408,7 +408,7 @@ public class LevelTests
 		// Coverages summing to 2 share the segments: half of each.
 		Settings over = new Settings { IsLevelGeneratedRandomly = false, CoinMapCoverage = 1, ObstacleMapCoverage = 0.5f, ObjectiveMapCoverage = 0.5f };
 		over.CalculateMapInfo(100, 0, 0);
-		Assert.Equal(new[] { 50, 25, 0 }, new[] { over.NumCoinsInLevel, over.NumObstaclesInLevel, over.NumFuelInLevel });
+		Assert.Equal(new[] { 50, 25, 25, 0 }, new[] { over.NumCoinsInLevel, over.NumObstaclesInLevel, over.NumObjectivesInLevel, over.NumFuelInLevel });
 
 		// Coverage 0.1 is raised to the floor 0.25, then split 0.5/0.3/0.1 into obstacles, explosives and coins.
 		random.CalculateMapInfo(200, 0.1f, 0.25f);
@@ -416,6 +416,12 @@ public class LevelTests
 		Assert.Equal(random.CoinMapCoverage == 1 ? new[] { 0, 0, 200 } : new[] { 25, 15, 5 }, counts);
 		Assert.InRange(random.MaxDistanceFromStartingPosition, 40, 999);
 		Assert.Equal(random.ParkDirection == Settings.ParkingDirection.Reverse ? ParkingManager.ParkingType.Reverse : ParkingManager.ParkingType.Normal, ParkingManager.I.CurrentParkingRequired);
+		// Each random level gets one of the three layouts.
+		for (int i = 0; i < 20; i++)
+		{
+			random.CalculateMapInfo(200, 0.1f, 0.25f);
+			Assert.True(Enum.IsDefined(random.TrafficLayout));
+		}
 	}
 
 	[Fact]
@@ -480,6 +486,8 @@ public class LevelTests
 
 		Level(4);
 		Assert.Equal(ParkingManager.ParkingType.Reverse, ParkingManager.I.CurrentParkingRequired);
+		// The limits of a spot that starts out reverse, as its Start sets them.
+		Play.Do("click EndOfLevel SwitchParkingRequired");
 		Assert.False(Parks(0, 0));
 		Assert.False(Parks(0, 170));
 		Assert.False(Parks(0, 180, 3));
@@ -514,6 +522,13 @@ public class LevelTests
 		Assert.Equal(1, Lines("MobilePlus: LevelFailed"));
 	}
 
+	public class Step : MonoBehaviour, IObjective
+	{
+		public int Setups;
+		public void ObjectiveSetup() => Setups++;
+		public void AfterObjectiveIsComplete() { }
+	}
+
 	[Fact]
 	public void SteppingPastTheLastObjectiveCompletesThemAll()
 	{
@@ -524,5 +539,20 @@ public class LevelTests
 			Play.Do("click ObjectiveManager GetNextObjective");
 		Assert.True(objectives.IsAllOBjectivesComplete);
 		Assert.Equal(0, objectives.ObjectiveIndex);
+
+		// A level with two more objectives starts with them open, and each step sets the next one up.
+		Host.Load("Game");
+		objectives = ObjectiveManager.I;
+		Step second = new GameObject("Second").AddComponent<Step>(), third = new GameObject("Third").AddComponent<Step>();
+		second.transform.parent = objectives.transform;
+		third.transform.parent = objectives.transform;
+		Play.Do("wait 0");
+		Assert.False(objectives.IsAllOBjectivesComplete);
+		Play.Do("click ObjectiveManager GetNextObjective");
+		Assert.Equal((1, 2), (objectives.ObjectiveIndex, second.Setups));
+		Assert.False(objectives.IsAllOBjectivesComplete);
+		Play.Do("click ObjectiveManager GetNextObjective");
+		Assert.Equal((2, 2), (objectives.ObjectiveIndex, third.Setups));
+		Assert.True(objectives.IsAllOBjectivesComplete);
 	}
 }

@@ -238,5 +238,9 @@ public class LibraryTests
 		Assert.Equal(Unit.Units.Count, Unit.Cnt);
 		b.gameObject.SetActive(true);
 		Assert.Contains(b, Unit.ActiveUnits);
+		UnityEngine.Object.Destroy(b.gameObject);
+		Host.Frame();
+		Assert.DoesNotContain(b, Unit.Units);
+		Assert.DoesNotContain(b, Unit.ActiveUnits);
 	}
 }

@@ -118,6 +118,12 @@ public class MenuTests
 		Play.Do("move Player EndOfLevel 180", "wait 11");
 		Assert.False(image.gameObject.activeSelf);
 		Assert.Contains("AdvertSpecs disabled", Play.Output);
+
+		// An advert without a link is passed over: hidden, and a click still opens the last good one.
+		Play.Start("Game", "", ("/adverts.json", list.Replace(",\"UrlLink\":\"http://b.example/\"", "")), ("/a.png", Png(100, 50)), ("/b.png", Png(100, 50)));
+		Play.Do("wait 5.1", "click CrossPromo ClickedCrossPromoLink");
+		Assert.False(Play.Get<UITexture>("PromoImage").gameObject.activeSelf);
+		Assert.Equal("http://a.example/", Lines("OpenURL: ").Last());
 	}
 
 	[Fact]
@@ -242,6 +248,10 @@ public class MenuTests
 		Assert.InRange(Scenes.Find("Shutter").transform.localPosition.y, 1, 399);
 		Play.Do("wait 3.5");
 		Assert.False(Loaded<P_LoadPlayScene>());
+		// The bar follows the background load; Continue shows once it holds at 0.9.
+		Play.Do("wait 0.3");
+		Assert.False(Active("ContinueButton"));
+		Assert.InRange(Play.Get<UISlider>("LoadingBar").value, 0.1f, 0.8f);
 		Play.Do("wait 0.3");
 		Assert.True(Active("ContinueButton"));
 		Assert.False(Active("LoadingBar"));
@@ -278,5 +288,44 @@ public class MenuTests
 		Assert.Equal(count - 1, city.childCount);
 		Play.Do("key Escape");
 		Assert.True(Host.QuitRequested);
+	}
+
+	[Fact]
+	public void CityAssetsStandOnTheTerrainKeepToTheirRowsAndFollowTheGround()
+	{
+		Play.Start("CityGenerator");
+		Scenes.Find("ClearZone").SetActive(false);
+		CityGeneratorAsset[] prefabs = Resources.LoadAll<CityGeneratorAsset>("Active");
+		foreach (CityGeneratorAsset prefab in prefabs)
+			prefab.m_pivotIsOnGround = false;
+		prefabs[2].m_flipXZ = true;
+		Play.Do("gui Generate City");
+		Terrain terrain = Play.Get<Terrain>("Terrain");
+		CityGeneratorAsset[] assets = Scenes.Find("CityParent").GetComponentsInChildren<CityGeneratorAsset>();
+		Assert.All(assets, a => Assert.Equal(terrain.SampleHeight(a.transform.position), a.GetBounds().min.y, 3));
+		// Each asset's depth (its x extent when flipped) stays in its row, so the streets between pairs of rows stay 6 wide.
+		List<(float lo, float hi)> blocks = new List<(float, float)>();
+		var spans = assets.Select(a => (z: a.transform.position.z, depth: a.m_flipXZ ? a.GetBounds().extents.x : a.GetBounds().extents.z)).Select(a => (lo: a.z - a.depth, hi: a.z + a.depth));
+		foreach (var (lo, hi) in spans.OrderBy(s => s.lo))
+		{
+			if (blocks.Count > 0 && lo < blocks[^1].hi + 0.01f)
+				blocks[^1] = (blocks[^1].lo, Math.Max(blocks[^1].hi, hi));
+			else
+				blocks.Add((lo, hi));
+		}
+		Assert.True(blocks.Count > 2);
+		Assert.All(blocks.Zip(blocks.Skip(1)), p => Assert.Equal(6, p.Second.lo - p.First.hi, 3));
+
+		// Aligned with the flat ground below, the towers keep their random turn and stand upright.
+		GameObject ground = new GameObject("Flat");
+		ground.transform.position = new Vector3(0, -20, 0);
+		ground.transform.localScale = new Vector3(1000, 1, 1000);
+		ground.AddComponent<BoxCollider>();
+		Play.Get<CityGenerator>("CityGenerator").m_alignAssetRotWithTerrain = true;
+		prefabs[0].m_randomRotationOnSpawn = true;
+		Play.Do("gui Generate City");
+		Transform[] towers = Scenes.Find("CityParent").GetComponentsInChildren<Transform>().Where(t => t.name == "Tower(Clone)").ToArray();
+		Assert.Contains(towers, t => t.eulerAngles.y > 1);
+		Assert.All(towers, t => Assert.InRange(Vector3.Angle(t.up, Vector3.up), 0, 0.1f));
 	}
 }

@@ -417,7 +417,7 @@ namespace UnityEngine
 				Pending = null;
 				Load(p.Item1, p.Item2);
 			}
-			foreach (var a in Async.Where(a => a.allowSceneActivation).ToArray())
+			foreach (var a in Async.Where(a => a.allowSceneActivation && a.progress >= 0.9f).ToArray())
 			{
 				Async.Remove(a);
 				Load(a.i, false);

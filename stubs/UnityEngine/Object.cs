@@ -27,7 +27,14 @@ namespace UnityEngine
 				Engine.Kill.Add((o, Engine.time + t));
 		}
 
-		public static void DestroyImmediate(Object o, bool allowDestroyingAssets = false) => Engine.Destroy(o);
+		// Refused, as Unity refuses it, inside trigger callbacks.
+		public static void DestroyImmediate(Object o, bool allowDestroyingAssets = false)
+		{
+			if (Physics.telling)
+				Debug.LogError("DestroyImmediate is not allowed in a trigger callback: use Destroy");
+			else
+				Engine.Destroy(o);
+		}
 
 		public static void DontDestroyOnLoad(Object o)
 		{

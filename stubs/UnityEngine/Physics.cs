@@ -41,6 +41,7 @@ namespace UnityEngine
 	public static class Physics
 	{
 		internal static HashSet<(Collider, Collider)> over = new HashSet<(Collider, Collider)>();
+		internal static bool telling;
 
 		// World bounds of a box of size s at c in t's space.
 		internal static Bounds Box(Transform t, Vector3 c, Vector3 s)
@@ -140,6 +141,7 @@ namespace UnityEngine
 
 		static void Tell((Collider, Collider) p, string n)
 		{
+			telling = true;
 			foreach (var (a, b) in new[] { p, (p.Item2, p.Item1) })
 			{
 				var r = a.attachedRigidbody;
@@ -148,6 +150,7 @@ namespace UnityEngine
 						foreach (var m in g.GetComponents<MonoBehaviour>())
 							Engine.Send(m, n, b);
 			}
+			telling = false;
 		}
 	}
 

@@ -24,6 +24,7 @@ namespace UnityEngine
 
 	public static class Application
 	{
+		public static bool isPlaying => true;
 		public static string absoluteURL { get; set; } = "";
 		public static string bundleIdentifier { get; set; } = "";
 		public static int targetFrameRate { get; set; } = -1;
@@ -52,12 +53,13 @@ namespace UnityEngine
 
 	public class AsyncOperation : YieldInstruction
 	{
-		internal int i;
+		internal int i, f = Engine.frame;
 		internal bool done;
 
 		public bool allowSceneActivation = true;
 		public bool isDone => done;
-		public float progress => done ? 1f : 0.9f;
+		// Loads over 9 frames, then holds at 0.9 until activation is allowed.
+		public float progress => done ? 1f : Math.Min(0.9f, (Engine.frame - f) * 0.1f);
 	}
 
 	public static class PlayerPrefs
