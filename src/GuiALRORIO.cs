@@ -14,8 +14,10 @@ using UnityEngine;
 
             if (PT == null) {
                 var up = this.GetComponent<UIPanel>();
-                if (up == null)
+                if (up == null) {
                     Debug.LogError(this.name + " does not have a UIPanel!");
+                    return;
+                }
                 PT = up.gameObject.AddComponent<PanelTween>();
             }
             // Panels start fully transparent.

@@ -11,11 +11,10 @@ public class LandVehicle : BaseVehicle, IBuyable, IGeneralCarUpgradeable,  IUpgr
 
     public bool UpgradeSpeed(int amount)
     {
-        // Checked before adding, so the last step can go over the max, e.g. 9 + 2 with max 10
-        // gives 11.
+        // The last step stops at the max, e.g. 9 + 2 with max 10 gives 10.
         if (Speed < _maxSpeed)
         {
-            _speed += amount;
+            _speed = Mathf.Min(_speed + amount, _maxSpeed);
             return true;
         }
 
@@ -26,7 +25,7 @@ public class LandVehicle : BaseVehicle, IBuyable, IGeneralCarUpgradeable,  IUpgr
     {
         if (Brakes < _maxBrakes)
         {
-            _brakes += amount;
+            _brakes = Mathf.Min(_brakes + amount, _maxBrakes);
             return true;
         }
 
@@ -37,7 +36,7 @@ public class LandVehicle : BaseVehicle, IBuyable, IGeneralCarUpgradeable,  IUpgr
     {
         if (Handling < _maxHandling)
         {
-            _handling += amount;
+            _handling = Mathf.Min(_handling + amount, _maxHandling);
             return true;
         }
 

@@ -265,8 +265,7 @@ public class LevelCreatorTool : MonoBehaviour
         int index = UnityEngine.Random.Range( 0, _roadSegments.Count );
         RoadSegmentManager road = _roadSegments[index];
         StartingPosition.transform.position = road.ChosenSpawnPoint.transform.position;
-        // The += also writes the offset back into the segment's own spawn point rotation.
-        StartingPosition.transform.eulerAngles = road.ChosenSpawnPoint.transform.eulerAngles += new Vector3(TESTOFFSET.x,TESTOFFSET.y,TESTOFFSET.z);
+        StartingPosition.transform.eulerAngles = road.ChosenSpawnPoint.transform.eulerAngles + new Vector3(TESTOFFSET.x,TESTOFFSET.y,TESTOFFSET.z);
        
 
         _availableRoadSegments.RemoveAt( index );
@@ -291,7 +290,7 @@ public class LevelCreatorTool : MonoBehaviour
         // placed.
         RoadSegmentManager furthestRoad = ReturnFurthestRoadSegment( _roadSegments, StartingPosition, EndOfLevel );
         EndOfLevel.transform.position = furthestRoad.ChosenSpawnPoint.transform.position;
-        EndOfLevel.transform.eulerAngles = furthestRoad.ChosenSpawnPoint.transform.eulerAngles += new Vector3(TESTOFFSET.x,TESTOFFSET.y,TESTOFFSET.z);
+        EndOfLevel.transform.eulerAngles = furthestRoad.ChosenSpawnPoint.transform.eulerAngles + new Vector3(TESTOFFSET.x,TESTOFFSET.y,TESTOFFSET.z);
         // Fixed footprint of the generated finish zone.
         EndOfLevel.transform.localScale = new Vector3( 2.5f, 1f, 5.5f );
 

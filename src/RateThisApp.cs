@@ -19,18 +19,21 @@ public class RateThisApp : GuiALRORIO<RateThisApp> {
 
     public void RateApp()
     {
-        // Only 4 or 5 stars pay out (4000 or 5000) and save the rated flag; other values count as
-        // poor.
+        // Only 4 or 5 stars pay out (4000 or 5000), once, and save the rated flag; other values
+        // count as poor.
         if (RatingList.value == "4 Star" || RatingList.value == "5 Star")
         {
-            switch (RatingList.value)
+            if (!HasBeenRated)
             {
-                case "4 Star":
-                    CurrencyManager.I.AddMoney(4000);
-                    break;
-                case "5 Star":
-                    CurrencyManager.I.AddMoney(5000);
-                    break;
+                switch (RatingList.value)
+                {
+                    case "4 Star":
+                        CurrencyManager.I.AddMoney(4000);
+                        break;
+                    case "5 Star":
+                        CurrencyManager.I.AddMoney(5000);
+                        break;
+                }
             }
             SaveAndLoadSystem.SetBool("Rated", true);
             HasBeenRated = true;

@@ -18,8 +18,8 @@ public static class SaveAndLoadSystem
 
     public static void SaveUnlockedVehicles(string vehicleName, bool vehicleUnlocked)
     {
-        // Unlock state, speed, brakes and handling all use the vehicle name as key, so each
-        // overwrites the others.
+        // The vehicle name is the key. Speed, brakes and handling are saved under the name plus
+        // "speed", "brakes" or "handling", so they don't overwrite it.
         PlayerPrefs.SetInt(vehicleName, vehicleUnlocked ? 1 :0);
     }
 

@@ -53,4 +53,10 @@ public class WFX_ParticleMeshBillboard : MonoBehaviour
 
         mesh.vertices = rvertices;
     }
+
+    // The copied mesh is this object's own, so it goes with it.
+    private void OnDestroy()
+    {
+        Destroy(mesh);
+    }
 }

@@ -222,13 +222,13 @@ public class LevelTests
 		Assert.Equal(1, PlayerPrefs.GetInt("Rated"));
 		Assert.Contains("OpenURL: https://play.google.com/store/apps/details?id=com.samplestudio.parking", Play.Output);
 		Play.Do("click RatingList value 4 Star", "click RateThisApp RateApp");
-		Assert.Equal(11000, CurrencyManager.I.CurrentMoney);
+		Assert.Equal(7000, CurrencyManager.I.CurrentMoney);
 		Play.Do("click RateThisApp Continue", "wait 1");
 		Assert.Equal(1, Time.timeScale);
 		Play.Do("click Level1 LoadLevel", "wait 1");
 		Assert.Equal(0, Alpha("RateThisApp"));
 		Assert.Equal(1, Time.timeScale);
-		Assert.Equal(11000, PlayerPrefs.GetInt("MoneyAvailable"));
+		Assert.Equal(7000, PlayerPrefs.GetInt("MoneyAvailable"));
 	}
 
 	[Fact]

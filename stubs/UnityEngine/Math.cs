@@ -188,6 +188,7 @@ namespace UnityEngine
 		public static float Abs(float f) => Math.Abs(f);
 		public static float Max(float a, float b) => Math.Max(a, b);
 		public static float Min(float a, float b) => Math.Min(a, b);
+		public static int Min(int a, int b) => Math.Min(a, b);
 		public static float Lerp(float a, float b, float t) => a + (b - a) * Clamp01(t);
 		public static float Clamp(float v, float a, float b) => v < a ? a : v > b ? b : v;
 		public static int Clamp(int v, int a, int b) => v < a ? a : v > b ? b : v;
