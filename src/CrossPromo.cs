@@ -54,7 +54,7 @@ public class CrossPromo : MonoBehaviour {
         while (true)
         {
             // While P_HUD's panel is visible, rotation pauses and checks again every 10 seconds.
-            while ( GuiALRORIO<P_HUD>.PT.IsVisible ) 
+            while ( P_HUD.PT.IsVisible ) 
                 yield return new WaitForSeconds( 10 );
 
             NextAdvert.DownloadAdImage( this, ( www ) =>

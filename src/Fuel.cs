@@ -22,7 +22,7 @@ public class Fuel : MonoBehaviour {
     public void LoseFuel(float amount)
     {
         // Shows or hides the HUD bar every frame to match IsUsingFuel.
-        ALRORIOSingleton<P_HUD>.I.ToggleFuelBar(IsUsingFuel);
+        P_HUD.I.ToggleFuelBar(IsUsingFuel);
 
         if (IsUsingFuel == false)
             return;
@@ -50,7 +50,7 @@ public class Fuel : MonoBehaviour {
 
         // Switching burn off makes LevelFailed fire only once, not every frame.
         IsUsingFuel = false;
-       ALRORIOSingleton<GameManager>.I.LevelFailed();
+       GameManager.I.LevelFailed();
 
     }
 

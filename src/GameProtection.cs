@@ -33,7 +33,7 @@ public class GameProtection : ALRORIOSingleton<GameProtection>
     {
         // The minimap is hidden before the blocked-site panel opens.
         P_HUD.I.ToggleMiniMap(false);
-		PanelTween.ShowGuis(new PanelTween[]{ GuiALRORIO<P_SiteBlockedWindow>.PT });
+		PanelTween.ShowGuis(P_SiteBlockedWindow.PT);
     }
 
 }

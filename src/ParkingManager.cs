@@ -67,11 +67,11 @@ public class ParkingManager : ALRORIOSingleton<ParkingManager>,IObjective {
     /// </summary>
     public void ToggleParkingSpot()
     {
-        if(ALRORIOSingleton<GameManager>.I.SelectedGameMode == GameManager.GameMode.Parking)
+        if(GameManager.I.SelectedGameMode == GameManager.GameMode.Parking)
         {
             if (ParkingSpot)
             {
-                if(ALRORIOSingleton<PlayerController>.I.GetComponent<ObjectivePickUp>().NumberOfPickUps <= 0)
+                if(PlayerController.I.GetComponent<ObjectivePickUp>().NumberOfPickUps <= 0)
                 {
                     ParkingSpot.GetComponent<MeshRenderer>().enabled = true;
                     ParkingSpot.GetComponent<BoxCollider>().enabled = true;
@@ -91,7 +91,7 @@ public class ParkingManager : ALRORIOSingleton<ParkingManager>,IObjective {
 
     public void ToggleParkingSpot(bool value)
     {
-        if (ALRORIOSingleton<GameManager>.I.SelectedGameMode == GameManager.GameMode.Parking)
+        if (GameManager.I.SelectedGameMode == GameManager.GameMode.Parking)
         {
             if (ParkingSpot)
             {
@@ -116,8 +116,8 @@ public class ParkingManager : ALRORIOSingleton<ParkingManager>,IObjective {
             if(LevelManager.I.CurrentLevelSettings.EndOfLevelType == LevelManager.LevelSettings.ParkingType.TriggerStay)
             {
                 // Vector3.Angle is unsigned, 0 to 180, so it cannot tell left from right.
-                _angle = Vector3.Angle(ParkingSpot.transform.forward, ALRORIOSingleton<PlayerController>.I.transform.forward);
-                _distance = Vector3.Distance(ALRORIOSingleton<PlayerController>.I.transform.position, ParkingSpot.transform.position);
+                _angle = Vector3.Angle(ParkingSpot.transform.forward, PlayerController.I.transform.forward);
+                _distance = Vector3.Distance(PlayerController.I.transform.position, ParkingSpot.transform.position);
 
                 if (CurrentParkingRequired == ParkingType.Normal)
                 {
@@ -128,7 +128,7 @@ public class ParkingManager : ALRORIOSingleton<ParkingManager>,IObjective {
                         {
                             // Speed below 1 means the car has to be almost still, not passing
                             // through.
-                            if (ALRORIOSingleton<PlayerController>.I.GetComponent<Rigidbody>().velocity.magnitude < 1)
+                            if (PlayerController.I.GetComponent<Rigidbody>().velocity.magnitude < 1)
                             {
                                 ObjectiveComplete();
                             }
@@ -142,7 +142,7 @@ public class ParkingManager : ALRORIOSingleton<ParkingManager>,IObjective {
                     {
                         if ((_angle < _angleThreshold && _angle > 175) || Mathf.Abs(_angle - 180) < _angleThreshold )
                         {
-                            if (ALRORIOSingleton<PlayerController>.I.GetComponent<Rigidbody>().velocity.magnitude < 1)
+                            if (PlayerController.I.GetComponent<Rigidbody>().velocity.magnitude < 1)
                             {
                                 ObjectiveComplete();
                             }
@@ -180,7 +180,7 @@ public class ParkingManager : ALRORIOSingleton<ParkingManager>,IObjective {
     {
         ToggleParked();
         Debug.Log("We PArked so set the score");
-        ALRORIOSingleton<GameManager>.I.LevelCompleted();
+        GameManager.I.LevelCompleted();
 
     }
     public void AfterObjectiveIsComplete()

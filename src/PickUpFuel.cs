@@ -16,7 +16,7 @@ public class PickUpFuel : MonoBehaviour, ICollectable
             PlayPickUpSound();
         }
         // The fuel added is capped at StartingFuel by AddFuel.
-        ALRORIOSingleton<PlayerController>.I.GetComponent<Fuel>().AddFuel(PickUpValue);
+        PlayerController.I.GetComponent<Fuel>().AddFuel(PickUpValue);
         DisableObject();
 
     }

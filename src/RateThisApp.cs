@@ -51,7 +51,7 @@ public class RateThisApp : GuiALRORIO<RateThisApp> {
     {
         RatingLabel.text = "We're sorry you feel that way \n Please tell us how we can do better";
         // Resets the played-levels counter, so a low rating doesn't keep the prompt showing.
-        ALRORIOSingleton<GameManager>.I.LevelsPlayedConcurrently = 0;
+        GameManager.I.LevelsPlayedConcurrently = 0;
     }
 
     public void Redirect()

@@ -94,7 +94,7 @@ public class UGHAdNetwork : ALRORIOSingleton<UGHAdNetwork>
 
         // Networks are picked by weighted chance on Priority. For example, priorities 3 and 1 give
         // about 75% and 25%.
-        return RandomUtility.Rand(Choices, adNetworkPriority => adNetworkPriority.Priority);
+        return Choices.Rand(adNetworkPriority => adNetworkPriority.Priority);
     }
 
     

@@ -14,9 +14,9 @@ public class UGHAdNetworkTest : MonoBehaviour
             yield return new WaitForSeconds( RefreshTimeSeconds );
             // Read on every cycle, so a change takes effect at the next tick.
             if ( ShowInterstitial )
-                ALRORIOSingleton<UGHAdNetwork>.I.Ads.ShowInterstitial();
+                UGHAdNetwork.I.Ads.ShowInterstitial();
             else
-            ALRORIOSingleton<UGHAdNetwork>.I.Ads.ToggleBanner( true );
+            UGHAdNetwork.I.Ads.ToggleBanner( true );
 
         }
     }
@@ -25,11 +25,11 @@ public class UGHAdNetworkTest : MonoBehaviour
 
     private void LoadPostGameScreen()
     {
-        ALRORIOSingleton<UGHAdNetwork>.I.Ads.ShowInterstitial();
+        UGHAdNetwork.I.Ads.ShowInterstitial();
     }
 
     private void GameOverScreen()
     {
-        ALRORIOSingleton<UGHAdNetwork>.I.Ads.ShowInterstitial();
+        UGHAdNetwork.I.Ads.ShowInterstitial();
     }
 }

@@ -11,14 +11,14 @@ public class VehicleSelectionSceneManager : ALRORIOSingleton<VehicleSelectionSce
     /// </summary>
     public  void Start()
     {
-        ALRORIOSingleton<GuiManager>.I.FadeOutAll();
-        ALRORIOSingleton<GuiManager>.I.FadeInAShitTone(P_VehicleSelection.PT, P_MenuScreen.PT);
-        ALRORIOSingleton<P_MenuScreen>.I.UpgradeTab();
+        GuiManager.I.FadeOutAll();
+        GuiManager.I.FadeInAShitTone(P_VehicleSelection.PT, P_MenuScreen.PT);
+        P_MenuScreen.I.UpgradeTab();
         vehicleSelection.CurrentVehicle.GetComponent<BaseVehicle>().IsUnlocked = true;
         CurrencyManager.I.CheckInitialCurrency();
         // The returned value is discarded here.
         SaveAndLoadSystem.LoadMoney();
-        ALRORIOSingleton<P_VehicleSelection>.I.UpdateGUI();
+        P_VehicleSelection.I.UpdateGUI();
 
         // Caps the menu at 30 frames per second.
         Application.targetFrameRate = 30;

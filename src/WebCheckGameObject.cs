@@ -81,7 +81,7 @@ public class WebCheckGameObject : MonoBehaviour
     {
         if ( !CanClick )
             return;
-        ALRORIOSingleton<MobilePlus>.I.ClickedMoreGames();
+        MobilePlus.I.ClickedMoreGames();
     }
 
     public void ClickedLogo()
