@@ -5,11 +5,6 @@ public class ActionCamController : MonoBehaviour {
 
     private ActionCam ac;
 
-    public ActionCamController()
-    {
-
-    }
-
     public void Start () {
         // The zone's mesh is hidden so it stays invisible in play.
         this.gameObject.GetComponent<MeshRenderer> ().enabled = false;

@@ -8,10 +8,6 @@ public class CFX_AutoDestructShuriken : MonoBehaviour
 {
     public bool OnlyDeactivate;
 
-    public CFX_AutoDestructShuriken()
-    {
-    }
-
     /// <summary>
     /// Runs on every enable, so an object that OnlyDeactivate switched off is watched again when it
     /// is reused.

@@ -11,10 +11,6 @@ public class MainMenuEffect : MonoBehaviour
     public GameObject PreviousRoadPiece;
     public int index = 0;
 
-    public MainMenuEffect()
-    {
-    }
-
     public void Start()
     {
 

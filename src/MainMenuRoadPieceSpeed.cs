@@ -6,10 +6,6 @@ public class MainMenuRoadPieceSpeed : MonoBehaviour
     public float speedY;
     public float speedZ;
 
-    public MainMenuRoadPieceSpeed()
-    {
-    }
-
     private void Update()
     {
         // Moves along world Z at speedZ units per second, whatever the frame rate.

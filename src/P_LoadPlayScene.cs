@@ -10,10 +10,6 @@ public class P_LoadPlayScene : GuiALRORIO<P_LoadPlayScene>
 
     public AsyncOperation async;
 
-    public P_LoadPlayScene()
-    {
-    }
-
     public void Start()
     {
         PanelTween.ShowGuis(PT);

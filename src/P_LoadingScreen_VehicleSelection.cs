@@ -5,10 +5,6 @@ public class P_LoadingScreen_VehicleSelection : GuiALRORIO<P_LoadingScreen_Vehic
 {
     public TweenPosition shutter;
 
-    public P_LoadingScreen_VehicleSelection()
-    {
-    }
-
     public IEnumerator CR_ShowLoadingScreen()
     {
         PanelTween.ShowGuis(PT);

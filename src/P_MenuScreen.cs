@@ -6,10 +6,6 @@ public class P_MenuScreen : GuiALRORIO<P_MenuScreen>
 
 	public PanelTween lastTabClicked;
 
-	public P_MenuScreen()
-	{
-	}
-
 	private void Start()
 	{
 		// NGUI takes input through colliders, so only the upgrade tab responds until these are

@@ -2,10 +2,6 @@ using UnityEngine;
 
 public class P_Store : GuiALRORIO<P_Store>
 {
-    public P_Store()
-    {
-    }
-
     public void Start()
     {
 

@@ -5,10 +5,6 @@ public class P_UpgradesScreen : GuiALRORIO<P_UpgradesScreen>
 	public AudioClip purchaseSound;
 	public AudioClip failedPurchaseSound;
 
-	public P_UpgradesScreen()
-	{
-	}
-
 	private void PlayPurchaseSound()
 	{
 		AudioSource.PlayClipAtPoint(purchaseSound, transform.position);

@@ -19,10 +19,6 @@ public class TaxiPassengerManager : ALRORIOSingleton<TaxiPassengerManager>
 
     public float AmountOfPassengersToCreate;
 
-    public TaxiPassengerManager()
-    {
-    }
-
     /// <summary>
     /// This determins how many points we need to place a passenger 
     /// Amount of passengers is ten times the objective map coverage of the current level

@@ -4,10 +4,6 @@ public class WFX_Demo_Wall : MonoBehaviour
 {
     public WFX_Demo demo;
 
-    public WFX_Demo_Wall()
-    {
-    }
-
     private void OnMouseDown()
     {
         RaycastHit hit = new RaycastHit();

@@ -7,10 +7,6 @@ public class WFX_LightFlicker : MonoBehaviour
     float timer;
     public float time = 0.05f;
 
-    public WFX_LightFlicker()
-    {
-    }
-
     // Use this for initialization
     private void Start()
     {

@@ -12,10 +12,6 @@ public class WFX_ParticleMeshBillboard : MonoBehaviour
     Vector3[] vertices;
     Vector3[] rvertices;
 
-    public WFX_ParticleMeshBillboard()
-    {
-    }
-
     // Use this for initialization
     private void Awake()
     {
