@@ -17,15 +17,12 @@ public class ActionCam : MonoBehaviour
 
     public void ToggleGamePause(bool isPaused)
     {
-        bool trueBool = true;
-        bool ActualBool = isPaused;
-
-        if (ActualBool == false)
+        if (isPaused == false)
         {
             Time.timeScale = 1f;
             Debug.Log("Paused Not");
         }
-        else if (ActualBool == trueBool)
+        else if (isPaused)
         {
             Time.timeScale = 0f;
             Debug.Log("Paused");

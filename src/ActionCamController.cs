@@ -12,7 +12,7 @@ public class ActionCamController : MonoBehaviour {
     }
 
     public void OnTriggerEnter(Collider hit) {
-        if (hit.GetComponent<Collider>().tag == "Player") {
+        if (hit.tag == "Player") {
             ac.StartActionCam ();
             StartCoroutine (ToggleTrigger ());
         }

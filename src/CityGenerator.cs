@@ -129,7 +129,7 @@ public class CityGenerator : MonoBehaviour
 		if(m_terrain)
 		{
 			v2Pos.x -= fOffset;
-			fResetOffset = 100;
+			fResetOffset = fOffset;
 			GUI.Label(new Rect(v2Pos.x, v2Pos.y, v2Buffer.x, v2Buffer.y), "Use Terrain: ");
 			v2Pos.x += fOffset;
 
@@ -155,7 +155,7 @@ public class CityGenerator : MonoBehaviour
 			v2Pos.y += v2Buffer.y + fBuffer + 20;
 			v2Pos.x -= fOffset;
 
-			fResetOffset = 100;
+			fResetOffset = fOffset;
 			GUI.Label(new Rect(v2Pos.x, v2Pos.y, v2Buffer.x, v2Buffer.y), "Deform Terrain: ");
 			v2Pos.x += fOffset;
 			if( GUI.Button( new Rect( v2Pos.x, v2Pos.y, v2Buffer.x, v2Buffer.y + 20 ), m_deformTerrain.ToString() ) )
@@ -371,7 +371,6 @@ public class CityGenerator : MonoBehaviour
 		}
 
 		int blockCounter = 0;
-		List<CityGeneratorAsset> assetsToRandom = new List<CityGeneratorAsset>();
 		while(maxPosZ < GetCityLengthLimit() )
 		{
 			bool reverseRotation = false;
@@ -381,8 +380,6 @@ public class CityGenerator : MonoBehaviour
 			{
 				reverseRotation = true;
 			}
-
-			assetsToRandom.Clear();
 
 			float newLimit = maxPosX + GetBlockWidth();
 
@@ -405,8 +402,7 @@ public class CityGenerator : MonoBehaviour
 			List<CityGeneratorAsset> m_tempAssets = new List<CityGeneratorAsset>();
 			for(int i = 0; i < m_allAssets.Count; i++)
 			{
-				CityGeneratorAsset newAsset = m_allAssets[i];
-				m_tempAssets.Add(newAsset);
+				m_tempAssets.Add(m_allAssets[i]);
 			}
 
 			bool lastAssetWasSuccessfulSpawn = true;
@@ -692,7 +688,7 @@ public class CityGenerator : MonoBehaviour
 							}
 						}
 
-						asset = (CityGeneratorAsset)Instantiate(asset);
+						asset = Instantiate(asset);
 						asset.SetParent(newCityParent.transform);
 					}
 

@@ -20,9 +20,7 @@ public class GameProtection : ALRORIOSingleton<GameProtection>
 
     public void CheckIsSiteBlocked()
     {
-        bool isSiteBlocked = ExternalLinkChecker.AbsoluteUrlIsBlocked();
-
-        if (isSiteBlocked == true)
+        if (ExternalLinkChecker.AbsoluteUrlIsBlocked())
         {
             ShowMessageWindow();
             Debug.Log("This game is being played on a site for free");

@@ -54,7 +54,7 @@ using UnityEngine;
 
         public void FadeOutAll()
         {
-            foreach (PanelTween pt in FindObjectsOfType(typeof(PanelTween)).Cast<PanelTween>())
+            foreach (PanelTween pt in FindObjectsOfType(typeof(PanelTween)))
             {
                 pt.FadePanelOut(0.7f);
             }

@@ -33,10 +33,9 @@ using UnityEngine;
 
                                        try
                                        {
-                                           var p = JsonConvert.DeserializeObject<T>( www.text );
                                            // An exception thrown by completed is also caught here
                                            // and reported as a parse error.
-                                           completed.Invoke( p, www );
+                                           completed.Invoke( JsonConvert.DeserializeObject<T>( www.text ), www );
                                        }
                                        catch ( Exception e )
                                        {

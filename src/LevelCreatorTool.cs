@@ -145,7 +145,7 @@ public class LevelCreatorTool : MonoBehaviour
         if( _levelSettings.AI )
         {
             Debug.Log("Trying to set the target fot eh police");
-            Debug.Log(PlayerController.I.transform,null);
+            Debug.Log(PlayerController.I.transform);
             PoliceAIManager.I.GetAI();
             PoliceAIManager.I.ToggleAI(true);
             PoliceAIManager.I.SetTarget(PlayerController.I.transform);
@@ -235,7 +235,7 @@ public class LevelCreatorTool : MonoBehaviour
     {
         GameObject chosenPosition = chosenSpawnPoint.ChooseAndReturnSpawnPoint();
 
-        Vector3 rotation = chosenPosition.transform.eulerAngles + new Vector3(TESTOFFSET.x, TESTOFFSET.y, TESTOFFSET.z);
+        Vector3 rotation = chosenPosition.transform.eulerAngles + TESTOFFSET;
         Vector3 position = chosenPosition.transform.position;
 
         if( _levelSettings.SpawnPointRandomnessRange > 0f )
@@ -265,7 +265,7 @@ public class LevelCreatorTool : MonoBehaviour
         int index = UnityEngine.Random.Range( 0, _roadSegments.Count );
         RoadSegmentManager road = _roadSegments[index];
         StartingPosition.transform.position = road.ChosenSpawnPoint.transform.position;
-        StartingPosition.transform.eulerAngles = road.ChosenSpawnPoint.transform.eulerAngles + new Vector3(TESTOFFSET.x,TESTOFFSET.y,TESTOFFSET.z);
+        StartingPosition.transform.eulerAngles = road.ChosenSpawnPoint.transform.eulerAngles + TESTOFFSET;
        
 
         _availableRoadSegments.RemoveAt( index );
@@ -290,7 +290,7 @@ public class LevelCreatorTool : MonoBehaviour
         // placed.
         RoadSegmentManager furthestRoad = ReturnFurthestRoadSegment( _roadSegments, StartingPosition, EndOfLevel );
         EndOfLevel.transform.position = furthestRoad.ChosenSpawnPoint.transform.position;
-        EndOfLevel.transform.eulerAngles = furthestRoad.ChosenSpawnPoint.transform.eulerAngles + new Vector3(TESTOFFSET.x,TESTOFFSET.y,TESTOFFSET.z);
+        EndOfLevel.transform.eulerAngles = furthestRoad.ChosenSpawnPoint.transform.eulerAngles + TESTOFFSET;
         // Fixed footprint of the generated finish zone.
         EndOfLevel.transform.localScale = new Vector3( 2.5f, 1f, 5.5f );
 

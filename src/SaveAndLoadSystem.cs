@@ -11,9 +11,7 @@ public static class SaveAndLoadSystem
     public static int LoadMoney()
     {
         // Returns 0 when nothing has been saved yet.
-        int currentMoney = PlayerPrefs.GetInt("MoneyAvailable");
-
-        return currentMoney;
+        return PlayerPrefs.GetInt("MoneyAvailable");
     }
 
     public static void SaveUnlockedVehicles(string vehicleName, bool vehicleUnlocked)
@@ -26,9 +24,7 @@ public static class SaveAndLoadSystem
 
     public static bool LoadUnlockedVehicles(string vehicleName)
     {
-        bool vehicleUnlocked = PlayerPrefs.GetInt(vehicleName) == 1 ? true : false;
-
-        return vehicleUnlocked;
+        return PlayerPrefs.GetInt(vehicleName) == 1;
     }
 
     public static void SaveVehicleSpeed(string vehicleName,int speed)
@@ -60,7 +56,7 @@ public static class SaveAndLoadSystem
     public static bool GetBool(string name)
     {
         // Only 1 counts as true; a missing key reads as 0 and gives false.
-        return PlayerPrefs.GetInt(name) == 1 ? true : false;
+        return PlayerPrefs.GetInt(name) == 1;
     }
 
     public static bool GetBool(string name, bool defaultValue)

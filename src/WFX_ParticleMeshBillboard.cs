@@ -17,7 +17,7 @@ public class WFX_ParticleMeshBillboard : MonoBehaviour
     {
         // Works on a copy of the renderer's mesh, so rewriting vertices never alters the shared
         // mesh asset.
-        mesh = MonoBehaviour.Instantiate(this.GetComponent<ParticleSystemRenderer>().mesh);
+        mesh = Instantiate(this.GetComponent<ParticleSystemRenderer>().mesh);
         this.GetComponent<ParticleSystemRenderer>().mesh = mesh;
 
         // Save vertices and rvertices so it doesn't GC

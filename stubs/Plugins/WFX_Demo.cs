@@ -7,6 +7,6 @@ public class WFX_Demo : MonoBehaviour
 
 	public GameObject spawnParticle()
 	{
-		return (GameObject)Instantiate(particle);
+		return Instantiate(particle);
 	}
 }
