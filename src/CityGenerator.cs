@@ -267,9 +267,9 @@ public class CityGenerator : MonoBehaviour
 	void OnDrawGizmosSelected()
 	{
 		Gizmos.color = new Color(1,0,0,0.5f);
-		Vector3 startPos = GetCenterPos();
+		Vector3 centerPos = GetCenterPos();
 		float quadHeight = 0.25f;
-		Gizmos.DrawCube(startPos, new Vector3(m_cityWidth, quadHeight, m_cityLength));
+		Gizmos.DrawCube(centerPos, new Vector3(m_cityWidth, quadHeight, m_cityLength));
 	}
 	#endregion
 
@@ -345,19 +345,19 @@ public class CityGenerator : MonoBehaviour
 		ClearZone[] allZones = FindObjectsOfType(typeof(ClearZone)) as ClearZone[];
 
 		float groundHeightPos = GetGroundPos();
-		Vector3 startPos = GetCenterPos();
-		Vector3 startPosLocal = GetStartPos();
+		Vector3 centerPos = GetCenterPos();
+		Vector3 startPos = GetStartPos();
 
 		GameObject newCityParent = new GameObject("CityParent");
-		newCityParent.transform.position = startPos;
+		newCityParent.transform.position = centerPos;
 		newCityParent.transform.localRotation = Quaternion.identity;
 		newCityParent.transform.localScale = Vector3.one;
 		AllCityParents.Add(newCityParent);
 
 		// These are world-space cursors that start at the city's minimum x/z corner. x resets at
 		// each row and z only grows.
-		float maxPosX = startPosLocal.x;
-		float maxPosZ = startPosLocal.z;
+		float maxPosX = startPos.x;
+		float maxPosZ = startPos.z;
 		float blockLength = 0;
 
 		if(m_terrain)
@@ -399,10 +399,10 @@ public class CityGenerator : MonoBehaviour
 
 			// This is a fresh copy for each row, so assets used up by advanced packing in one row
 			// are available again in the next.
-			List<CityGeneratorAsset> m_tempAssets = new List<CityGeneratorAsset>();
+			List<CityGeneratorAsset> tempAssets = new List<CityGeneratorAsset>();
 			for(int i = 0; i < m_allAssets.Count; i++)
 			{
-				m_tempAssets.Add(m_allAssets[i]);
+				tempAssets.Add(m_allAssets[i]);
 			}
 
 			bool lastAssetWasSuccessfulSpawn = true;
@@ -416,23 +416,23 @@ public class CityGenerator : MonoBehaviour
 				CityGeneratorAsset instantiatedAsset = null;
 
 				// With advanced packing, a spawn blocked by a clear zone is retried at the same x
-				// with other assets. Each is drawn at most once per row from m_tempAssets. When
+				// with other assets. Each is drawn at most once per row from tempAssets. When
 				// none remain, x steps forward one unit.
 				if(!lastAssetWasSuccessfulSpawn && m_enableAdvancedPacking)
 				{
-					if(m_tempAssets.Count > 0)
+					if(tempAssets.Count > 0)
 					{
-						int gatherNextBestAsset = Random.Range(0, m_tempAssets.Count);
+						int gatherNextBestAsset = Random.Range(0, tempAssets.Count);
 
-						if(m_tempAssets.Count > 1)
+						if(tempAssets.Count > 1)
 						{
 							while(gatherNextBestAsset == lastRandomAssetMix && !disableAvoidRepeated)
-								gatherNextBestAsset = Random.Range(0, m_tempAssets.Count);
+								gatherNextBestAsset = Random.Range(0, tempAssets.Count);
 						}
 						lastRandomAssetMix = gatherNextBestAsset;
 
-						instantiatedAsset = m_tempAssets[gatherNextBestAsset];
-						m_tempAssets.Remove(instantiatedAsset);
+						instantiatedAsset = tempAssets[gatherNextBestAsset];
+						tempAssets.Remove(instantiatedAsset);
 					}
 					else
 					{
@@ -721,7 +721,7 @@ public class CityGenerator : MonoBehaviour
 			// resets the flag at the top of the row and closes the row then.
 			if(lastAssetWasSuccessfulSpawn)
 			{
-				maxPosX = startPosLocal.x;
+				maxPosX = startPos.x;
 				maxPosZ += blockLength;
 				blockLength = 0;
 				blockCounter++;

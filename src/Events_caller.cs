@@ -5,12 +5,12 @@ public class Events_caller : MonoBehaviour {
     void Start() {
         // Needs a scene object named "Event_Tracer" carrying Event_tracer; otherwise this line
         // throws.
-        Event_tracer obj = GameObject.Find("Event_Tracer").GetComponent<Event_tracer>();
-        obj.MoreGames();
-        obj.GameStart();
-        obj.Gameended();
-        obj.LevelComplete();
-        obj.LevelFailed();
+        Event_tracer eventTracer = GameObject.Find("Event_Tracer").GetComponent<Event_tracer>();
+        eventTracer.MoreGames();
+        eventTracer.GameStart();
+        eventTracer.Gameended();
+        eventTracer.LevelComplete();
+        eventTracer.LevelFailed();
     }
 
 	void Update () {

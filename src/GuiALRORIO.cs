@@ -13,12 +13,12 @@ using UnityEngine;
             PT = this.GetComponent<PanelTween>();
 
             if (PT == null) {
-                var up = this.GetComponent<UIPanel>();
-                if (up == null) {
+                var panel = this.GetComponent<UIPanel>();
+                if (panel == null) {
                     Debug.LogError(this.name + " does not have a UIPanel!");
                     return;
                 }
-                PT = up.gameObject.AddComponent<PanelTween>();
+                PT = panel.gameObject.AddComponent<PanelTween>();
             }
             // Panels start fully transparent.
             PT.SetAlpha(0);

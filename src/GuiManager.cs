@@ -21,19 +21,19 @@ using UnityEngine;
                 pt.FadePanelOut(0.7f);
             }
 
-            foreach (PanelTween pt1 in LastWindows[LastWindows.Count - 1])
+            foreach (PanelTween pt in LastWindows[LastWindows.Count - 1])
             {
-                pt1.FadePanelIn(0.7f);
+                pt.FadePanelIn(0.7f);
             }
 
             LastWindows.RemoveAt(LastWindows.Count - 1);
         }
 
-        public void PanelsToGoBackToLater(params PanelTween[] panelTween)
+        public void PanelsToGoBackToLater(params PanelTween[] panels)
         {
             // Copies the arguments into a new list, so later changes to the passed array leave the
             // history alone.
-            LastWindows.Add(panelTween.ToList());
+            LastWindows.Add(panels.ToList());
         }
 
         public void FadeInAShitTone(params PanelTween[] panels)

@@ -221,22 +221,22 @@ public class LevelCreatorTool : MonoBehaviour
         
         int randomRoadIndex = UnityEngine.Random.Range(0,_availableRoadSegments.Count);
         
-        RoadSegmentManager chosenSpawnPoint = _availableRoadSegments[randomRoadIndex];
+        RoadSegmentManager chosenRoadSegment = _availableRoadSegments[randomRoadIndex];
         _availableRoadSegments.RemoveAt(randomRoadIndex);
 
-        return chosenSpawnPoint;
+        return chosenRoadSegment;
     }
 
     /// <summary>
     /// Places on a spawn point of the segment; with a nonzero randomness range the position shifts
     /// up to that radius in X/Z and the yaw gets a random whole-degree turn of 0 to 359.
     /// </summary>
-    void SetSpawnPositionAndRotation(RoadSegmentManager chosenSpawnPoint, Transform toPlace )
+    void SetSpawnPositionAndRotation(RoadSegmentManager roadSegment, Transform toPlace )
     {
-        GameObject chosenPosition = chosenSpawnPoint.ChooseAndReturnSpawnPoint();
+        GameObject spawnPoint = roadSegment.ChooseAndReturnSpawnPoint();
 
-        Vector3 rotation = chosenPosition.transform.eulerAngles + TESTOFFSET;
-        Vector3 position = chosenPosition.transform.position;
+        Vector3 rotation = spawnPoint.transform.eulerAngles + TESTOFFSET;
+        Vector3 position = spawnPoint.transform.position;
 
         if( _levelSettings.SpawnPointRandomnessRange > 0f )
         {

@@ -17,10 +17,10 @@ public class MissileAvoidance : ALRORIOSingleton<MissileAvoidance>
 		for (int i = 0; i < amount; i++)
 		{
 			yield return new WaitForSeconds(LevelManager.I.CurrentLevelSettings.Missiles.TimeBetweenMissiles);
-			Vector3 player = PlayerController.I.transform.position;
+			Vector3 playerPosition = PlayerController.I.transform.position;
 			Vector2 circle = Random.insideUnitCircle.normalized * SpawnDistance;
-			Vector3 position = player + new Vector3(circle.x, SpawnHeight, circle.y);
-			_missiles.Add((GameObject)Instantiate(MissilePrefab, position, Quaternion.LookRotation(player - position)));
+			Vector3 position = playerPosition + new Vector3(circle.x, SpawnHeight, circle.y);
+			_missiles.Add((GameObject)Instantiate(MissilePrefab, position, Quaternion.LookRotation(playerPosition - position)));
 		}
 	}
 

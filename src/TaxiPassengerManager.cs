@@ -45,9 +45,9 @@ public class TaxiPassengerManager : ALRORIOSingleton<TaxiPassengerManager>
         {
             // Integer Range excludes the upper bound, so the index is valid while the list is
             // non-empty.
-            var theRandomPointInList = UnityEngine.Random.Range(0, SpawnPoints.Count);
-            Instantiate(PassengersToInstantiate[UnityEngine.Random.Range(0, PassengersToInstantiate.Length)], SpawnPoints[theRandomPointInList].transform.position, Quaternion.identity);
-            SpawnPoints.RemoveAt(theRandomPointInList); // Once spawned, figured it make sense to not let passenger spawn  in same point 
+            var randomPointIndex = UnityEngine.Random.Range(0, SpawnPoints.Count);
+            Instantiate(PassengersToInstantiate[UnityEngine.Random.Range(0, PassengersToInstantiate.Length)], SpawnPoints[randomPointIndex].transform.position, Quaternion.identity);
+            SpawnPoints.RemoveAt(randomPointIndex); // Once spawned, figured it make sense to not let passenger spawn  in same point 
             SpawnPoints.TrimExcess();
         }
     }

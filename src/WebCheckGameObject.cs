@@ -117,11 +117,11 @@ public class WebCheckGameObject : MonoBehaviour
             
         }
 
-        foreach (GameObject more in Scale)
+        foreach (GameObject branding in Scale)
         {
             // These objects stay active; only their NGUI press and hover scaling is turned off.
-            if (more.GetComponent<UIButtonScale>())
-                more.GetComponent<UIButtonScale>().enabled = false;
+            if (branding.GetComponent<UIButtonScale>())
+                branding.GetComponent<UIButtonScale>().enabled = false;
         }
     }
 
