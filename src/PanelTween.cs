@@ -64,7 +64,7 @@ public class PanelTween : ALRORIO
         panel.alpha = alpha;
     }
 
-    public void FadePanelToAlpha(float targetAlpha, float time = 0.7f)
+    public void FadePanelToAlpha(float targetAlpha, float time = TRANSITION_SPEED)
     {
         StopIfRunning();
         // Each fade starts from the current alpha, so interrupting a fade continues smoothly from
@@ -75,7 +75,7 @@ public class PanelTween : ALRORIO
 
     }
 
-    public void FadePanelIn(float time = 0.7f)
+    public void FadePanelIn(float time = TRANSITION_SPEED)
     {
         StopIfRunning();
         ta = UITweener.Begin<TweenAlpha>(gameObject, time);
@@ -87,7 +87,7 @@ public class PanelTween : ALRORIO
         ta.to = 1;
     }
 
-    public void FadePanelOut(float time = 0.7f)
+    public void FadePanelOut(float time = TRANSITION_SPEED)
     {
         StopIfRunning();
         ta = UITweener.Begin<TweenAlpha>(gameObject, time);
